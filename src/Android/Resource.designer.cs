@@ -69,6 +69,22 @@ namespace DORVIREN.MINDALookup.Android
             }
         }
 
+        public class Animation
+        {
+
+            // aapt resource value: 0x7f0a0000
+            public const int rotate = 2131361792;
+
+            static Animation()
+            {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+
+            private Animation()
+            {
+            }
+        }
+
         public class Boolean
         {
 
@@ -87,6 +103,15 @@ namespace DORVIREN.MINDALookup.Android
 
         public class Color
         {
+
+            // aapt resource value: 0x7f07000e
+            public const int AmlaGreen = 2131165198;
+
+            // aapt resource value: 0x7f070010
+            public const int lagray = 2131165200;
+
+            // aapt resource value: 0x7f07000f
+            public const int lagreen = 2131165199;
 
             // aapt resource value: 0x7f070002
             public const int minda_blue = 2131165186;
@@ -142,6 +167,21 @@ namespace DORVIREN.MINDALookup.Android
 
         public class Drawable
         {
+
+            // aapt resource value: 0x7f020038
+            public const int HealthIcon = 2130837560;
+
+            // aapt resource value: 0x7f020036
+            public const int ProductionIcon = 2130837558;
+
+            // aapt resource value: 0x7f020037
+            public const int ReproIcon = 2130837559;
+
+            // aapt resource value: 0x7f020035
+            public const int SummaryIcon = 2130837557;
+
+            // aapt resource value: 0x7f020039
+            public const int TabColourChange = 2130837561;
 
             // aapt resource value: 0x7f020000
             public const int animate_rotate = 2130837504;
@@ -375,6 +415,12 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f050048
             public const int Environment = 2131034184;
 
+            // aapt resource value: 0x7f05007a
+            public const int EssentialData = 2131034234;
+
+            // aapt resource value: 0x7f050076
+            public const int EssentialTab = 2131034230;
+
             // aapt resource value: 0x7f05000c
             public const int EssentialsLayout = 2131034124;
 
@@ -405,8 +451,14 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f050009
             public const int Header = 2131034121;
 
+            // aapt resource value: 0x7f050086
+            public const int HealthData = 2131034246;
+
             // aapt resource value: 0x7f050024
             public const int HealthLayout = 2131034148;
+
+            // aapt resource value: 0x7f050079
+            public const int HealthTab = 2131034233;
 
             // aapt resource value: 0x7f050022
             public const int HealthTabLayout = 2131034146;
@@ -435,6 +487,9 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f05003d
             public const int LastHerdTestDate = 2131034173;
 
+            // aapt resource value: 0x7f050084
+            public const int LastTestOn = 2131034244;
+
             // aapt resource value: 0x7f05002c
             public const int LayoutRoot = 2131034156;
 
@@ -455,6 +510,9 @@ namespace DORVIREN.MINDALookup.Android
 
             // aapt resource value: 0x7f050035
             public const int LoadingText = 2131034165;
+
+            // aapt resource value: 0x7f050057
+            public const int LoadingView = 2131034199;
 
             // aapt resource value: 0x7f05001d
             public const int LookupAnimal = 2131034141;
@@ -486,6 +544,9 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f050039
             public const int ProductionLayout = 2131034169;
 
+            // aapt resource value: 0x7f050077
+            public const int ProductionTab = 2131034231;
+
             // aapt resource value: 0x7f050038
             public const int ProductionTabLayout = 2131034168;
 
@@ -498,11 +559,20 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f050049
             public const int RegisterOnlineButton = 2131034185;
 
+            // aapt resource value: 0x7f050085
+            public const int ReproTab = 2131034245;
+
             // aapt resource value: 0x7f050040
             public const int ReproductionLayout = 2131034176;
 
+            // aapt resource value: 0x7f050078
+            public const int ReproductionTab = 2131034232;
+
             // aapt resource value: 0x7f05003f
             public const int ReproductionTabLayout = 2131034175;
+
+            // aapt resource value: 0x7f050075
+            public const int ReturnLabel = 2131034229;
 
             // aapt resource value: 0x7f050031
             public const int ReturnLink = 2131034161;
@@ -531,14 +601,23 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f05004b
             public const int TabIcon = 2131034187;
 
+            // aapt resource value: 0x7f050088
+            public const int TabImage = 2131034248;
+
             // aapt resource value: 0x7f05004c
             public const int TabText = 2131034188;
 
             // aapt resource value: 0x7f05004d
             public const int TermsAndConditionsText = 2131034189;
 
+            // aapt resource value: 0x7f050058
+            public const int Text = 2131034200;
+
             // aapt resource value: 0x7f050005
             public const int Title = 2131034117;
+
+            // aapt resource value: 0x7f050073
+            public const int TitleText = 2131034227;
 
             // aapt resource value: 0x7f050037
             public const int UnsentEventsCount = 2131034167;
@@ -546,14 +625,71 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f05002d
             public const int UpButton = 2131034157;
 
+            // aapt resource value: 0x7f050074
+            public const int UseButton = 2131034228;
+
             // aapt resource value: 0x7f050045
             public const int Username = 2131034181;
 
             // aapt resource value: 0x7f050044
             public const int Version = 2131034180;
 
+            // aapt resource value: 0x7f050081
+            public const int age = 2131034241;
+
+            // aapt resource value: 0x7f05007e
+            public const int animalid = 2131034238;
+
+            // aapt resource value: 0x7f05007b
+            public const int animalname = 2131034235;
+
+            // aapt resource value: 0x7f05007f
+            public const int birthid = 2131034239;
+
+            // aapt resource value: 0x7f050080
+            public const int breedmakeup = 2131034240;
+
+            // aapt resource value: 0x7f05005b
+            public const int btnHerdSelection = 2131034203;
+
+            // aapt resource value: 0x7f050066
+            public const int btnNext = 2131034214;
+
+            // aapt resource value: 0x7f05005a
+            public const int btnSync = 2131034202;
+
+            // aapt resource value: 0x7f050060
+            public const int btnToggleView = 2131034208;
+
+            // aapt resource value: 0x7f05006e
+            public const int btn_go_online_label = 2131034222;
+
+            // aapt resource value: 0x7f05006f
+            public const int btn_selection_up = 2131034223;
+
+            // aapt resource value: 0x7f05005e
+            public const int buttons = 2131034206;
+
+            // aapt resource value: 0x7f05007c
+            public const int coldevalue = 2131034236;
+
+            // aapt resource value: 0x7f05005d
+            public const int contentContainer = 2131034205;
+
+            // aapt resource value: 0x7f05006c
+            public const int divHerd = 2131034220;
+
             // aapt resource value: 0x7f050003
             public const int fullscreen = 2131034115;
+
+            // aapt resource value: 0x7f050082
+            public const int genemarkericon = 2131034242;
+
+            // aapt resource value: 0x7f050087
+            public const int health_info = 2131034247;
+
+            // aapt resource value: 0x7f050070
+            public const int layout_loading_root = 2131034224;
 
             // aapt resource value: 0x7f050000
             public const int left = 2131034112;
@@ -561,8 +697,29 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f050030
             public const int linearLayout1 = 2131034160;
 
+            // aapt resource value: 0x7f05005c
+            public const int linkReturn = 2131034204;
+
+            // aapt resource value: 0x7f050069
+            public const int llMenu = 2131034217;
+
+            // aapt resource value: 0x7f050071
+            public const int loadingHeaderText = 2131034225;
+
+            // aapt resource value: 0x7f050067
+            public const int lstAnimals = 2131034215;
+
+            // aapt resource value: 0x7f05006d
+            public const int lv_selection_list = 2131034221;
+
             // aapt resource value: 0x7f050002
             public const int margin = 2131034114;
+
+            // aapt resource value: 0x7f05007d
+            public const int prodevalue = 2131034237;
+
+            // aapt resource value: 0x7f05005f
+            public const int radioGroup = 2131034207;
 
             // aapt resource value: 0x7f05001f
             public const int radioGroup1 = 2131034143;
@@ -573,8 +730,41 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f050004
             public const int selected_view = 2131034116;
 
+            // aapt resource value: 0x7f050068
+            public const int signOut = 2131034216;
+
             // aapt resource value: 0x7f05004a
             public const int slidingmenumain = 2131034186;
+
+            // aapt resource value: 0x7f050059
+            public const int titleText = 2131034201;
+
+            // aapt resource value: 0x7f050072
+            public const int tv_selection_nodatatext = 2131034226;
+
+            // aapt resource value: 0x7f050083
+            public const int two_column_data_layout = 2131034243;
+
+            // aapt resource value: 0x7f050062
+            public const int txtBirthId = 2131034210;
+
+            // aapt resource value: 0x7f050063
+            public const int txtBirthIdParticipant = 2131034211;
+
+            // aapt resource value: 0x7f050065
+            public const int txtBirthIdSequence = 2131034213;
+
+            // aapt resource value: 0x7f050064
+            public const int txtBirthIdYear = 2131034212;
+
+            // aapt resource value: 0x7f050061
+            public const int txtCow = 2131034209;
+
+            // aapt resource value: 0x7f05006a
+            public const int userText = 2131034218;
+
+            // aapt resource value: 0x7f05006b
+            public const int version = 2131034219;
 
             static Id()
             {
@@ -616,11 +806,17 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f030008
             public const int HerdSelection = 2130903048;
 
+            // aapt resource value: 0x7f03001c
+            public const int HerdSelectionLayout = 2130903068;
+
             // aapt resource value: 0x7f030009
             public const int Home = 2130903049;
 
             // aapt resource value: 0x7f03000a
             public const int Loading = 2130903050;
+
+            // aapt resource value: 0x7f03001f
+            public const int menu_frame = 2130903071;
 
             // aapt resource value: 0x7f03000b
             public const int MenuHerdItem = 2130903051;
@@ -661,6 +857,9 @@ namespace DORVIREN.MINDALookup.Android
             // aapt resource value: 0x7f030017
             public const int Tab = 2130903063;
 
+            // aapt resource value: 0x7f03001e
+            public const int TabView = 2130903070;
+
             // aapt resource value: 0x7f030018
             public const int TermsAndConditions = 2130903064;
 
@@ -669,6 +868,9 @@ namespace DORVIREN.MINDALookup.Android
 
             // aapt resource value: 0x7f03001a
             public const int ViewAnimal = 2130903066;
+
+            // aapt resource value: 0x7f03001d
+            public const int ViewAnimalActivity = 2130903069;
 
             // aapt resource value: 0x7f03001b
             public const int WorkflowHeader = 2130903067;
