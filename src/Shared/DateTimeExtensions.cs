@@ -104,7 +104,7 @@ namespace DORVIREN.MINDALookup.Shared
 
 			return string.Format("{0} {1}{2}{3}", number, unit, string.IsNullOrWhiteSpace(postFix) ? string.Empty : " ", postFix);
 		}
-		public static string GetDaySuffix(int day)
+		public static string GetDaySuffix(this int day)
 		{
 			switch (day)
 			{

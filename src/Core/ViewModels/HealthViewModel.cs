@@ -5,6 +5,7 @@ using DORVIREN.MINDALookup.Core.ViewModels;
 using DORVIREN.MINDALookup.Core.Domain.Model;
 using DORVIREN.MINDASuite.Core.Utilities;
 using DORVIREN.MINDASuite.Core.Domain;
+using DORVIREN.MINDALookup.Shared;
 
 namespace DORVIREN.MINDALookup.Core.ViewModels
 {

@@ -4,6 +4,7 @@ using DORVIREN.MINDASuite.Core.Domain;
 using DORVIREN.MINDASuite.Core.Domain.Model;
 using DORVIREN.MINDASuite.Core;
 using DORVIREN.MINDASuite.Core.Services;
+using DORVIREN.MINDASuite.Core.Utilities;
 using DORVIREN.MINDALookup.Core.Services;
 using DORVIREN.MINDALookup.Core.Domain;
 

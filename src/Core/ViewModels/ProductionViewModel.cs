@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DORVIREN.MINDALookup.Core.Domain;
 using DORVIREN.MINDALookup.Core.Domain.Model;
 using DORVIREN.MINDASuite.Core.Utilities;
+using DORVIREN.MINDALookup.Shared;
 
 namespace DORVIREN.MINDALookup.Core.ViewModels
 {

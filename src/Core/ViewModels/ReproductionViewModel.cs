@@ -1,5 +1,6 @@
 using DORVIREN.MINDALookup.Core.Domain.Model;
 using DORVIREN.MINDASuite.Core.Utilities;
+using DORVIREN.MINDALookup.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -82,7 +83,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
                         // not an interval.
                         if(prev.MatingDate != null && mating.MatingDate >= GetSeasonStartDate(prev.MatingDate.Value))
                         {
-                            string value = string.Format("{0} return interval", mating.MatingDate.Value.GetDifferenceString(prev.MatingDate.Value));
+                            string value = string.Format("{0} return interval", mating.MatingDate.Value.GetDifferenceString(prev.MatingDate.Value, string.Empty, string.Empty));
                             currentSection.Rows.Add(new LabelledDataRowModel { Value = value, Deemphasised = true });
                         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using DORVIREN.MINDASuite.Core.Utilities;
+using DORVIREN.MINDALookup.Shared;
 using SQLite;
 
 namespace DORVIREN.MINDALookup.Core.Domain.Model
