@@ -78,14 +78,14 @@ namespace TinyIoC
 		/// <summary>
 		/// A registered instance or singleton is returned as is; otherwise a new object is built
 		/// through the public constructor with the most parameters, each resolved the same way.
-		/// An unregistered concrete class is built the same way.
+		/// An unregistered class is built the same way.
 		/// </summary>
 		object Resolve (Type type)
 		{
 			lock (padlock) {
 				RegisterOptions options;
 				if (!registrations.TryGetValue (type, out options)) {
-					if (type.IsAbstract || type.IsInterface)
+					if (type.IsAbstract || type.IsInterface || type.IsValueType || type == typeof(string))
 						throw new InvalidOperationException (string.Format ("{0} is not registered.", type.FullName));
 					return Build (type);
 				}
