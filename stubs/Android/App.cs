@@ -216,7 +216,7 @@ namespace Android.App
 		{
 		}
 
-		// Runs the button's handler, then dismisses, as a press on the button does.
+		// Runs the button's handler, then dismisses, as a press on the button does (a button without text is not shown).
 		internal void Press(bool positive)
 		{
 			if ((positive ? PositiveText : NegativeText) == null)
@@ -253,14 +253,14 @@ namespace Android.App
 
 			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
 			{
-				positiveText = text ?? "";
+				positiveText = text;
 				positive = handler;
 				return this;
 			}
 
 			public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
 			{
-				negativeText = text ?? "";
+				negativeText = text;
 				negative = handler;
 				return this;
 			}

@@ -211,9 +211,9 @@ namespace Android.Runtime
 					text.Append("dialog title ").Append(Quote(dialog.Title)).Append('\n');
 				if (dialog.Message != null)
 					text.Append("dialog message ").Append(Quote(dialog.Message)).Append('\n');
-				if (dialog.PositiveText != null)
+				if (!string.IsNullOrEmpty(dialog.PositiveText))
 					text.Append("dialog positive ").Append(Quote(dialog.PositiveText)).Append('\n');
-				if (dialog.NegativeText != null)
+				if (!string.IsNullOrEmpty(dialog.NegativeText))
 					text.Append("dialog negative ").Append(Quote(dialog.NegativeText)).Append('\n');
 			}
 			return text.ToString();
@@ -331,7 +331,7 @@ namespace Android.Runtime
 				bool positive = button == "positive";
 				if (!positive && button != "negative")
 					throw new Refused("dialog positive|negative");
-				if ((positive ? dialog.PositiveText : dialog.NegativeText) == null)
+				if (string.IsNullOrEmpty(positive ? dialog.PositiveText : dialog.NegativeText))
 					throw new Refused("the dialog has no " + button + " button");
 				Guard(() => dialog.Press(positive));
 			}, 0);
