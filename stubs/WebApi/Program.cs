@@ -19,10 +19,6 @@ var tokens = new ConcurrentDictionary<string, ApiUser>();
 app.MapPost("/oauth/token", async (HttpRequest request) =>
 {
 	IFormCollection form = request.HasFormContentType ? await request.ReadFormAsync() : FormCollection.Empty;
-	if (form["grant_type"] != "password")
-	{
-		return Results.BadRequest(new { error = "unsupported_grant_type" });
-	}
 	string username = form["username"];
 	string password = form["password"];
 	ApiUser user = data.Users.FirstOrDefault(u => u.Username == username && u.Password == password);
