@@ -12,7 +12,6 @@ using DORVIREN.MINDALookup.Android.Adapters;
 using DORVIREN.MINDALookup.Core.Domain;
 using DORVIREN.MINDALookup.Core.Services;
 using DORVIREN.MINDALookup.Core.ViewModels;
-using DORVIREN.MINDALookup.Core.Domain.Exceptions;
 using DORVIREN.MINDASuite.Core.Android;
 using DORVIREN.MINDASuite.Core.Android.Utilities.Events;
 using DORVIREN.MINDASuite.Core.Utilities;

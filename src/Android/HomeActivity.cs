@@ -11,7 +11,6 @@ using Android.Content.PM;
 using System.Collections.Generic;
 using System.Reflection;
 using DORVIREN.MINDALookup.Android.Adapters;
-using DORVIREN.MINDALookup.Android.Utilities;
 using DORVIREN.MINDALookup.Core.Domain;
 using DORVIREN.MINDALookup.Core.Domain.Model;
 using DORVIREN.MINDALookup.Core.Events;

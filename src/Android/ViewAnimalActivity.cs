@@ -8,7 +8,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using DORVIREN.MINDALookup.Android.Adapters;
-using DORVIREN.MINDALookup.Android.Widgets;
 using DORVIREN.MINDALookup.Core.Domain;
 using DORVIREN.MINDALookup.Core.ViewModels;
 using DORVIREN.MINDASuite.Core.Android.Services;

@@ -53,6 +53,7 @@ namespace Android.Runtime
 		StringBuilder capture;
 		internal bool connected = true;
 		bool booted;
+		int poolBaseline;
 
 		internal Application App;
 		internal string Package, VersionName;
@@ -394,6 +395,7 @@ namespace Android.Runtime
 			Current = this;
 			var previous = uiThread;
 			uiThread = Thread.CurrentThread;
+			poolBaseline = BusyPoolThreads();
 			try
 			{
 				body();
@@ -616,12 +618,18 @@ namespace Android.Runtime
 			}
 		}
 
-		static bool PoolBusy()
+		// Pool threads already busy when the command began (the caller's own, a test runner's) are not the app's.
+		bool PoolBusy()
+		{
+			return BusyPoolThreads() > poolBaseline || ThreadPool.PendingWorkItemCount > 0;
+		}
+
+		static int BusyPoolThreads()
 		{
 			int available, max, io;
 			ThreadPool.GetAvailableThreads(out available, out io);
 			ThreadPool.GetMaxThreads(out max, out io);
-			return max - available > (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0) || ThreadPool.PendingWorkItemCount > 0;
+			return max - available;
 		}
 
 		// A layout pass: GlobalLayout on every view of the window.
