@@ -19,10 +19,14 @@ namespace DORVIREN.MINDASuite.Core.Android.Utilities
 		public const string AccountType = "nz.co.minda";
 		readonly string TAG = string.Format("{0} {1}", AppConstants.TAG, "AccountManagerHelper");
 		readonly IMindaAuthorizationService _authorizationService;
+		readonly IConnectivityService _connectivityService;
+		readonly IAuthorizationTokenService _tokenService;
 
-		public AccountManagerHelper(IMindaAuthorizationService authorizationService)
+		public AccountManagerHelper(IMindaAuthorizationService authorizationService, IConnectivityService connectivityService, IAuthorizationTokenService tokenService)
 		{
 			_authorizationService = authorizationService;
+			_connectivityService = connectivityService;
+			_tokenService = tokenService;
 		}
 
 		/// <summary>
@@ -53,7 +57,8 @@ namespace DORVIREN.MINDASuite.Core.Android.Utilities
 		/// <summary>
 		/// With no account, the sign-in screen opens (when promptForSignIn). With one, the stored
 		/// credentials sign in again on a pool thread (unless a token is held and forceCheck is
-		/// false) and SignInCompleted reports the result.
+		/// false) and SignInCompleted reports the result. Offline nothing is asked or reported:
+		/// the screens handle being offline themselves.
 		/// </summary>
 		public void GetAuthToken(Activity activity, AuthTokenType tokenType, bool promptForSignIn, bool forceCheck)
 		{
@@ -63,6 +68,8 @@ namespace DORVIREN.MINDASuite.Core.Android.Utilities
 					activity.StartActivity(typeof(SignInActivity));
 				return;
 			}
+			if (!_connectivityService.IsConnected)
+				return;
 
 			ThreadPool.QueueUserWorkItem(state =>
 			{
@@ -89,11 +96,13 @@ namespace DORVIREN.MINDASuite.Core.Android.Utilities
 
 		/// <summary>
 		/// Called by the sign-in screen once the server accepted the credentials: the new device
-		/// account holds them from now on.
+		/// account holds them, and the token they gave, from now on.
 		/// </summary>
 		public void AddAccount(string username, string password)
 		{
+			var token = _tokenService.AuthToken;
 			AccountManager.Get(Application.Context).AddAccountExplicitly(new Account(username, AccountType), password, null);
+			_tokenService.AuthToken = token;
 			OnSignInCompleted(new SignInCompletedEventArgs(false, false, true));
 		}
 
