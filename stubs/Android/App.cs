@@ -60,6 +60,8 @@ namespace Android.App
 		// Lifecycle state, kept by the phone.
 		internal bool started, resumed, destroyed;
 		internal View focused;
+		// The soft keyboard: up from a touch on a text field until hidden or the screen pauses.
+		internal bool keyboard;
 		bool called, finishing;
 		Window window;
 		internal readonly FrameLayout Content;
@@ -84,6 +86,8 @@ namespace Android.App
 				return window;
 			}
 		}
+
+		internal bool KeyboardShown { get { return keyboard && focused is EditText; } }
 
 		// The view tree the screen shows.
 		internal virtual View Root { get { return Content; } }

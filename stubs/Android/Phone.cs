@@ -227,6 +227,8 @@ namespace Android.Runtime
 				var view = Touchable(id);
 				if (!view.clickable)
 					throw new Refused(id + " takes no clicks");
+				if (view is EditText)
+					Focus((EditText)view);
 				Guard(() => view.PerformClick());
 			}, 0);
 		}
@@ -266,7 +268,7 @@ namespace Android.Runtime
 				var field = Field(id);
 				Guard(() =>
 				{
-					field.RequestFocus();
+					Focus(field);
 					field.SetText(text, text.Length);
 				});
 			}, 0);
@@ -282,7 +284,7 @@ namespace Android.Runtime
 					throw new Refused("key done|del");
 				Guard(() =>
 				{
-					field.RequestFocus();
+					Focus(field);
 					if (key == "done")
 						field.OnEditorAction(ImeAction.Done);
 					else
@@ -420,9 +422,28 @@ namespace Android.Runtime
 			var view = top.FindViewById(value);
 			if (view == null)
 				throw new Refused("no view " + id + " on the screen");
+			if (!Shown(view, top))
+				throw new Refused(id + " is hidden");
 			if (!view.Enabled)
 				throw new Refused(id + " is disabled");
 			return view;
+		}
+
+		// A user reaches only what the screen shows: the view and every view around it visible, and the menu only while it is open.
+		static bool Shown(View view, Activity top)
+		{
+			var sliding = top as SlidingActivity;
+			for (; view != null; view = view.parent)
+				if (view.Visibility != ViewStates.Visible || (sliding != null && view == sliding.SlidingMenu.Behind && !sliding.SlidingMenu.IsMenuShowing))
+					return false;
+			return true;
+		}
+
+		// A touch on a text field focuses it and brings up the soft keyboard.
+		void Focus(EditText field)
+		{
+			if (field.RequestFocus())
+				Top.keyboard = true;
 		}
 
 		EditText Field(string id)
@@ -665,6 +686,8 @@ namespace Android.Runtime
 		{
 			Directory.CreateDirectory(Path.Combine(dataDir, "Documents"));
 			Environment.SetEnvironmentVariable("HOME", dataDir);
+			// The phone's language setting: English (New Zealand), as the app's users have it.
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("en-NZ");
 			var manifest = XDocument.Load(Path.Combine(appDir, "AndroidManifest.xml")).Root;
 			Package = (string)manifest.Attribute("package");
 			VersionName = (string)manifest.Attribute(A + "versionName");
@@ -861,7 +884,7 @@ namespace Android.Runtime
 			{
 				case "Start": activity.started = true; break;
 				case "Resume": activity.resumed = true; break;
-				case "Pause": activity.resumed = false; break;
+				case "Pause": activity.resumed = activity.keyboard = false; break;
 				case "Stop": activity.started = false; break;
 				case "Destroy": activity.destroyed = true; break;
 			}
@@ -875,7 +898,7 @@ namespace Android.Runtime
 		{
 			switch (name)
 			{
-				case Context.InputMethodService: return new InputMethodManager();
+				case Context.InputMethodService: return new InputMethodManager(this);
 				case Context.ConnectivityService: return new ConnectivityManager(this);
 				default: return null;
 			}

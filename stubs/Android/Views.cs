@@ -52,8 +52,17 @@ namespace Android.Views
 		public bool Enabled { get; set; }
 		public Drawable Background { get; set; }
 		public bool Clickable { get { return clickable; } set { clickable = value; } }
-		// A plain fixed screen: every shown view is as tall as the screen, so the keyboard counts as hidden.
-		public int Height { get { return Visibility == ViewStates.Gone ? 0 : Display.ScreenHeight; } }
+		// A plain fixed screen: a shown view is as tall as the screen, less the soft keyboard below the window's root view.
+		public int Height
+		{
+			get
+			{
+				if (Visibility == ViewStates.Gone)
+					return 0;
+				var activity = Context as Activity;
+				return parent != null && activity != null && activity.KeyboardShown ? Display.ScreenHeight - Display.KeyboardHeight : Display.ScreenHeight;
+			}
+		}
 		public IBinder WindowToken { get { return Token.Instance; } }
 
 		public View RootView
@@ -265,7 +274,7 @@ namespace Android.Views
 
 	public class Display : Java.Lang.Object, IWindowManager
 	{
-		internal const int ScreenWidth = 720, ScreenHeight = 1280;
+		internal const int ScreenWidth = 720, ScreenHeight = 1280, KeyboardHeight = 580;
 		internal static readonly Display Manager = new Display();
 
 		Display IWindowManager.DefaultDisplay { get { return this; } }
@@ -304,12 +313,23 @@ namespace Android.Views.InputMethods
 		None = 0
 	}
 
-	// The keyboard of the fixed screen is never shown, so there is nothing to hide.
+	// Hides the soft keyboard of the screen in front; true when it was up.
 	public class InputMethodManager : Java.Lang.Object
 	{
+		readonly Android.Runtime.Phone phone;
+
+		internal InputMethodManager(Android.Runtime.Phone phone)
+		{
+			this.phone = phone;
+		}
+
 		public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags)
 		{
-			return false;
+			var top = phone.TopActivity;
+			if (top == null || !top.keyboard)
+				return false;
+			top.keyboard = false;
+			return true;
 		}
 	}
 }

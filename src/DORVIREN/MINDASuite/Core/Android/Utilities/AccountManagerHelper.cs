@@ -107,13 +107,16 @@ namespace DORVIREN.MINDASuite.Core.Android.Utilities
 		}
 
 		/// <summary>
-		/// Removes the account with its password and tokens.
+		/// Removes the account with its password and tokens, then returns to ResetActivity, which
+		/// asks for a sign-in again.
 		/// </summary>
 		public void DeleteAccount(Activity activity, AuthTokenType tokenType = null)
 		{
 			var account = GetAccount();
 			if (account != null)
 				AccountManager.Get(activity).RemoveAccountExplicitly(account);
+			if (ResetActivity != null)
+				activity.StartActivity(ResetActivity);
 		}
 
 		void OnSignInCompleted(SignInCompletedEventArgs args)
