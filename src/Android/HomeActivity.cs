@@ -174,6 +174,7 @@ namespace DORVIREN.MINDALookup.Android
             if(!string.IsNullOrEmpty(Intent.GetStringExtra("returnlink")))
             {
                 ReadExternalRequest();
+                ShowReturnLinkIfNeeded();
                 ClearRestoreStack();
             }
 
