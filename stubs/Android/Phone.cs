@@ -269,6 +269,8 @@ namespace Android.Runtime
 				Guard(() =>
 				{
 					Focus(field);
+					if (field.number)
+						text = Regex.Replace(text, "[^0-9]", "");
 					field.SetText(text, text.Length);
 				});
 			}, 0);
@@ -1091,6 +1093,7 @@ namespace Android.Runtime
 					case "checked": if (view is CompoundButton) ((CompoundButton)view).SetCheckedQuietly(value == "true"); break;
 					case "text": if (text != null) text.Text = Text(value); break;
 					case "hint": if (text != null) text.Hint = Text(value); break;
+					case "inputType": if (view is EditText) ((EditText)view).number = value == "number"; break;
 				}
 			}
 			return view;

@@ -124,6 +124,9 @@ namespace Android.Widget
 
 	public class EditText : TextView
 	{
+		// android:inputType="number": the phone's number keyboard types digits only.
+		internal bool number;
+
 		public EditText(Context context) : base(context)
 		{
 			clickable = true;

@@ -87,6 +87,13 @@ namespace Lookup.Tests
 			phone.Dialog ("positive");
 			Assert.StartsWith ("activity SignInActivity", phone.Screen ());
 			Assert.Null (AccountManagerHelper.GetAccount ());
+
+			phone.Type ("Username", "nobody");
+			phone.Type ("Password", "nobody1");
+			phone.Tap ("SignInButton");
+			screen = phone.Screen ();
+			Assert.StartsWith ("activity HerdSelectionActivity", screen);
+			Assert.Contains ("dialog title \"No Herds Available\"", screen);
 			phone.Quit ();
 		}
 
@@ -95,10 +102,14 @@ namespace Lookup.Tests
 		{
 			var phone = Home ();
 			Assert.Equal ("error: btnNext is disabled\n", phone.Run ("tap btnNext"));
-			Assert.Contains ("dialog title \"Invalid Cow ID\"\ndialog message \"Cow ID does not exist in the current herd.\"", Find (phone, "999"));
+			phone.Type ("txtCow", "3a");
+			phone.Key ("txtCow", "done");
+			var screen = phone.Screen ();
+			Assert.Contains ("txtCow EditText \"3\" focused\n", screen);
+			Assert.Contains ("dialog title \"Invalid Cow ID\"\ndialog message \"Cow ID does not exist in the current herd.\"", screen);
 			phone.Dialog ("positive");
 
-			var screen = Find (phone, "112");
+			screen = Find (phone, "112");
 			Assert.StartsWith ("activity ViewAnimalActivity", screen);
 			Assert.Contains ("BackButton Button \"Back\"\nTitleText TextView \"Cow 112\"\nTabHost TabHost tab 0 \"Summary\"", screen);
 			Assert.Contains ("animalname TextView \"Daisy\"\nanimalid TextView \"Cow 112\"\nbirthid TextView \"JWPY-19-112\"\n", screen);

@@ -136,12 +136,13 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
         }
 
         /// <summary>
-        /// The herd and recent animals are cleared before sign-out, so no data from the previous
-        /// user is left in this model when the next user signs in.
+        /// The herd, its selection and recent animals are cleared before sign-out, so no data from
+        /// the previous user is left when the next user signs in.
         /// </summary>
         public void SignOut()
         {
             ClearHerd();
+            _settings.SelectedHerdBPNumber = null;
             _queryService.ClearRecentAnimals();
             _mindaAuthorizationService.SignOut();
         }
