@@ -44,6 +44,8 @@ namespace DORVIREN.MINDALookup.Android
         private AccountManager _accountManager;
         private readonly EventHandler<AnimalsLoadedEventArgs> _animalsLoadedEventHandler;
         private readonly EventHandler<SignInCompletedEventArgs> _signInEventHandler;
+        private Action _refreshStartHandler, _refreshSuccessHandler, _suspendedHandler;
+        private Action<string> _refreshFailHandler;
         /// <summary>
         /// True only until the first qualifying resume.
         /// </summary>
@@ -123,9 +125,9 @@ namespace DORVIREN.MINDALookup.Android
         protected void RegisterServiceEvents()
         {
             // Service callbacks may arrive on other threads, so each handler marshals to the UI
-            // thread.
-            RefreshService.RefreshStart += () => RunOnUiThread(AnimateSync);
-            RefreshService.RefreshFail += s => RunOnUiThread(() =>
+            // thread. The handlers are kept so OnDestroy can remove them from the shared service.
+            RefreshService.RefreshStart += _refreshStartHandler = () => RunOnUiThread(AnimateSync);
+            RefreshService.RefreshFail += _refreshFailHandler = s => RunOnUiThread(() =>
                                                              {
                                                                  // Failure dialogs appear only for a sync started by
                                                                  // the user. An offline failure is left to the
@@ -136,8 +138,8 @@ namespace DORVIREN.MINDALookup.Android
                                                                          SyncFailMINDAWebErrorLoadingHerdsDialog.Show();
                                                                  FinishSync();
                                                              });
-            RefreshService.RefreshSuccess += () => RunOnUiThread(FinishSync);
-            RefreshService.Suspended += () => RunOnUiThread(() =>
+            RefreshService.RefreshSuccess += _refreshSuccessHandler = () => RunOnUiThread(FinishSync);
+            RefreshService.Suspended += _suspendedHandler = () => RunOnUiThread(() =>
                                                             {
                                                                 if (_manualSync)
                                                                     if (!LookupApplication.IsConnected)
@@ -159,6 +161,10 @@ namespace DORVIREN.MINDALookup.Android
 
             LogHelper.Info(Tag, "DESUBSCRIBING to sign in completed event");
             AccountManagerHelper.SignInCompleted -= _signInEventHandler;
+            RefreshService.RefreshStart -= _refreshStartHandler;
+            RefreshService.RefreshFail -= _refreshFailHandler;
+            RefreshService.RefreshSuccess -= _refreshSuccessHandler;
+            RefreshService.Suspended -= _suspendedHandler;
             RefreshService.Suspend();
 
         }
@@ -223,11 +229,11 @@ namespace DORVIREN.MINDALookup.Android
         
         private void ReadExternalRequest()
         {
-            // Whenever returnlink is set, animalkey must be present and numeric, because int.Parse
-            // throws on a missing or non-numeric value.
+            // A missing or non-numeric animalkey leaves AnimalKey null, so no animal is opened.
+            int animalKey;
             LookupApplication.ExternalRequest = new ExternalLookupRequest()
                                                 {
-                                                    AnimalKey = int.Parse(Intent.GetStringExtra("animalkey")),
+                                                    AnimalKey = int.TryParse(Intent.GetStringExtra("animalkey"), out animalKey) ? animalKey : (int?)null,
                                                     ReturnLink = Intent.GetStringExtra("returnlink"),
                                                     HerdBP = Intent.GetStringExtra("herd"),
                                                     FriendlyAppName = Intent.GetStringExtra("friendlyname"),

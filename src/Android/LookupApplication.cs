@@ -78,11 +78,13 @@ namespace DORVIREN.MINDALookup.Android
         }
 
         /// <summary>
-        /// Requires ExternalRequest to be set; it is read before being cleared, so a second click
-        /// throws on null.
+        /// Does nothing once ExternalRequest is cleared, so a second click or a click without a
+        /// request opens nothing.
         /// </summary>
         public void ReturnLink_Click(object sender, EventArgs e)
         {
+            if (ExternalRequest == null) return;
+
             AnalyticsService.TrackEvent(LookupAppConstants.TAG, Settings.UserID, Settings.SelectedHerdBPNumber, "return_to_external_app", null);
 
             var intent = PackageManager.GetLaunchIntentForPackage (ExternalRequest.ReturnLink);

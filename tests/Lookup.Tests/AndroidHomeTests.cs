@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using DORVIREN.MINDALookup.Android;
 using DORVIREN.MINDALookup.Android.Adapters;
+using DORVIREN.MINDALookup.Core.Services;
 using DORVIREN.MINDALookup.Core.ViewModels;
 using DORVIREN.MINDASuite.Core.Android.Utilities;
+using DORVIREN.MINDASuite.Core.Infrastructure;
 using Xunit;
 
 namespace Lookup.Tests
@@ -194,6 +197,10 @@ namespace Lookup.Tests
 		public void SyncDisablesTheButtonUntilTheRefreshEndsAndOfflineSaysSo ()
 		{
 			var phone = Home ();
+			phone.Back ();
+			phone.Start ();
+			var refreshStart = typeof (RefreshHerdsAndAnimalsService).GetField ("RefreshStart", BindingFlags.Instance | BindingFlags.NonPublic);
+			Assert.Single (((Delegate)refreshStart.GetValue (IoC.Resolve<RefreshHerdsAndAnimalsService> ())).GetInvocationList ());
 			phone.Tap ("btnSync");
 			Assert.Contains ("btnSync Button \"Sync\" disabled animating\n", phone.Screen ());
 			for (var i = 0; i < 30 && phone.Screen ().Contains ("btnSync Button \"Sync\" disabled"); i++)
@@ -216,6 +223,12 @@ namespace Lookup.Tests
 			var screen = phone.Screen ();
 			Assert.Contains ("BackButton Button \"Home\"\nTitleText TextView \"Cow 112\"\nReturnLabel TextView \"Touch to return to FarmApp\"\nTabHost TabHost tab 3 \"Health\"", screen);
 			Assert.Equal ("opened app com.example.farm\n", phone.Run ("tap ReturnLabel"));
+			Assert.Equal ("", phone.Run ("tap ReturnLabel"));
+
+			phone.Run ("start " + Extras + " herd=40120567 animalkey=x");
+			screen = phone.Screen ();
+			Assert.StartsWith ("activity HomeActivity", screen);
+			Assert.Contains ("linkReturn TextView \"Touch to return to FarmApp\"", screen);
 
 			// Rosie is in KMRT, not in JWPY.
 			phone.Run ("start " + Extras + " herd=40120567 animalkey=5133088");

@@ -81,15 +81,17 @@ namespace Lookup.Tests
 		[Fact]
 		public void DownloadedAnimalsAreStoredAndReadBackWithTheirHistory ()
 		{
-			StoreHerd (Daisy ());
+			var cow = Daisy ();
+			((List<CalvingDTO>)cow.Reproduction.Calvings).Add (new CalvingDTO { CalvingDate = new DateTime (2013, 8, 1), Comments = new List<int> () });
+			StoreHerd (cow);
 
 			var animal = host.Get<IQueryService> ().GetAnimal (101);
 			Assert.Equal (BP + " JWPY-08-101 145", animal.AnimalGroupBPNumber + " " + animal.BirthId + " " + animal.ManagementNumber);
 			Assert.Equal ("F8 J8 JWPY-04-77 54321", animal.Characteristics.BreedMakeUp + " " + animal.Characteristics.DamBirthId + " " + animal.Characteristics.SireBullCode);
 			Assert.Equal ("89 1 of 2", animal.HerdTestInfo.LatestSomaticCellCount + " " + animal.HerdTestInfo.SeasonToDateSomaticCellCountExceeded);
-			var calving = Assert.Single (animal.Calvings);
-			Assert.Equal ("JWPY-14-5564", calving.BirthId);
-			Assert.Equal (new[] { BirthingCode.BornDeadDueToCalvingDifficulty }, calving.BirthingCodes);
+			Assert.Equal (new[] { "JWPY-14-5564", null }, animal.Calvings.Select (c => c.BirthId));
+			Assert.Equal (new[] { BirthingCode.BornDeadDueToCalvingDifficulty }, animal.Calvings.First ().BirthingCodes);
+			Assert.Empty (new Calving ().BirthingCodes);
 			Assert.Equal (new[] { "Duncan", "Early" }, animal.Matings.Select (m => m.BullName));
 			Assert.Equal (new[] { "Mastitis", "Lame", "Vaccine" }, animal.Treatments.Select (t => t.Condition));
 		}
@@ -102,6 +104,8 @@ namespace Lookup.Tests
 			var find = host.Get<FindAnimalViewModel> ();
 
 			find.CowNumber = "999";
+			Assert.Null (find.FindAnimalKey ());
+			find.CowNumber = "99999999999";
 			Assert.Null (find.FindAnimalKey ());
 			find.FindByBirthId = true;
 			find.BirthIDParticipantCode = "jwpy";
@@ -168,6 +172,9 @@ namespace Lookup.Tests
 			Assert.Equal (new[] { "7th October 2014", "1st September 2014" }, Headers (tabs [3]));
 			Assert.Contains ("Diagnosis only", Values (tabs [3], 0));
 			Assert.Contains ("Dose 1 of 2 In progress", Values (tabs [3], 1));
+
+			view.GetAnimal (0);
+			Assert.Equal ("- -", view.EssentialsViewModel.ExpectedCalvingDate + " " + view.EssentialsViewModel.LastTreatmentLineOne);
 		}
 
 		[Fact]
@@ -178,10 +185,14 @@ namespace Lookup.Tests
 				new Herd { AnimalGroupBPNumber = "1", Name = "GONE", CustomerName = "Old" },
 				new Herd { AnimalGroupBPNumber = "2", Name = "KEEP", CustomerName = "Old name" }
 			});
+			var selection = host.Get<HerdSelectionViewModel> ();
+			host.Api.Herds.Add (new UserHerd { Name = "NULL", AnimalGroupBPNumber = "4" });
+			Assert.Throws<NullReferenceException> (() => selection.LoadHerds ());
+			Assert.Equal (2, query.GetAllHerds ().Count ());
+
+			host.Api.Herds.Clear ();
 			host.Api.Herds.Add (new UserHerd { Name = " KEEP ", AnimalGroupBPNumber = "2 ", CustomerName = "New name" });
 			host.Api.Herds.Add (new UserHerd { Name = "NEWW", AnimalGroupBPNumber = "3", CustomerName = "New" });
-
-			var selection = host.Get<HerdSelectionViewModel> ();
 			selection.LoadHerds ();
 
 			Assert.Equal (new[] { "2 KEEP New name", "3 NEWW New" }, selection.Herds.Select (h => h.AnimalGroupBPNumber + " " + h.Name + " " + h.CustomerName).OrderBy (s => s));

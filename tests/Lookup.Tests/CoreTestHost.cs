@@ -114,7 +114,8 @@ namespace Lookup.Tests
 		public CoreHost (bool fakeApi = true)
 		{
 			Api = fakeApi ? new FakeApi () : null;
-			Directory.CreateDirectory (_folder);
+			// The database goes in the home folder's Documents, which must exist to be found.
+			Directory.CreateDirectory (Path.Combine (_folder, "Documents"));
 			var home = Environment.GetEnvironmentVariable ("HOME");
 			Environment.SetEnvironmentVariable ("HOME", _folder);
 			try {

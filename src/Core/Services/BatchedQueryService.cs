@@ -248,19 +248,20 @@ namespace DORVIREN.MINDALookup.Core.Services
 		/// <summary>
 		/// Rewrites the whole recent table. An earlier entry for the same animal is dropped so each
 		/// key appears once. The newest MAX_RECENT_ANIMALS entries by Timestamp are kept, and the
-		/// rest are discarded.
+		/// rest are discarded. The read, clear and insert run under one lock, so concurrent adds and
+		/// readers never see the table half rewritten.
 		/// </summary>
 		public void AddToRecentAnimals (RecentAnimal animal)
 		{
-			var recent = new LinkedList<RecentAnimal> (this.GetRecentAnimals ());
-			var existing = recent.FirstOrDefault (a => a.AnimalKey == animal.AnimalKey);
-			if (existing != null) {
-				recent.Remove (existing);
-			}
-			recent.AddFirst (animal);
-			ClearRecentAnimals ();
-
 			lock (_lock) {
+				var recent = new LinkedList<RecentAnimal> (this.GetRecentAnimals ());
+				var existing = recent.FirstOrDefault (a => a.AnimalKey == animal.AnimalKey);
+				if (existing != null) {
+					recent.Remove (existing);
+				}
+				recent.AddFirst (animal);
+				ClearRecentAnimals ();
+
 				_context.InsertAll (recent.OrderByDescending (a => a.Timestamp).Take (LookupAppConstants.MAX_RECENT_ANIMALS));
 			}
 		}

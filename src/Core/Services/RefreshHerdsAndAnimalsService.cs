@@ -120,22 +120,20 @@ namespace DORVIREN.MINDALookup.Core.Services
 			// Fetched before the delete, so a failed download leaves the old herds in place.
 			var herds = _mindaLookupAPIService.GetUserHerds();
 
-			LogHelper.Verbose(_classname, "Clearing previous herds");
-			// From here until the insert finishes the herd table is empty; a failure in between
-			// leaves no herds stored.
-			_queryService.DeleteAllHerds();
-
 			LogHelper.Verbose(_classname, "Processing downloaded herds");
-			// Lazy: the projection, including the Trim calls, runs only when InsertAllHerds
-			// enumerates it, so a null Name, AnimalGroupBPNumber or CustomerName throws during the
-			// insert, after the delete has already run.
+			// Built in full before the delete, so a null Name, AnimalGroupBPNumber or CustomerName
+			// throws in a Trim call while the old herds are still stored.
 			var herdsList = herds
 				.Select(x => new Herd 
 				{
 					Name = x.Name.Trim(),
 					AnimalGroupBPNumber = x.AnimalGroupBPNumber.Trim(),
 					CustomerName = x.CustomerName.Trim()
-				});
+				}).ToList();
+
+			LogHelper.Verbose(_classname, "Clearing previous herds");
+			// From here until the insert finishes the herd table is empty.
+			_queryService.DeleteAllHerds();
 
 			LogHelper.Verbose(_classname, "Persisting herds to database");
 			using (new LoggingStopwatch()) { _queryService.InsertAllHerds(herdsList); };
@@ -330,9 +328,9 @@ namespace DORVIREN.MINDALookup.Core.Services
 					var calvingEntities = animals.Where(animal => animal.Reproduction != null).SelectMany(animal => animal.Reproduction.Calvings.Select(calving => new Calving
 															{
 																AnimalKey = animal.AnimalKey,
-																BirthIdParticipantCode = calving.BirthId.Prefix,
-																BirthIdYear = calving.BirthId.TruncatedYear,
-																BirthIdSequenceNumber = calving.BirthId.SequenceNumber,
+																BirthIdParticipantCode = calving.BirthId == null ? null : calving.BirthId.Prefix,
+																BirthIdYear = calving.BirthId == null ? null : calving.BirthId.TruncatedYear,
+																BirthIdSequenceNumber = calving.BirthId == null ? null : calving.BirthId.SequenceNumber,
 																CalfAnimalKey = calving.CalfAnimalKey,
 																CalfFate = (CalfFate)calving.CalfFate,
 																CalfSex = (CalfSex)calving.CalfSex,

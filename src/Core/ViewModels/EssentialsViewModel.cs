@@ -35,8 +35,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 			}
 			set {
 				// Setting Animal also caches the first mating, calving and treatment. Those lists
-				// must not be null. Setting null keeps the previous cached values rather than
-				// clearing them.
+				// must not be null. Setting null clears the cached values.
 				_animal = value;
 				if (Animal != null)
 				{
@@ -45,6 +44,12 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 					LatestMating = _animal.Matings.FirstOrDefault();
 					LatestCalving = _animal.Calvings.FirstOrDefault();
 					LastTreatment = _animal.Treatments.FirstOrDefault();
+				}
+				else
+				{
+					LatestMating = null;
+					LatestCalving = null;
+					LastTreatment = null;
 				}
 			}
 		}

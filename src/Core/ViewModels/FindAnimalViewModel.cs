@@ -160,9 +160,9 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 					}
 				} else {
 					using (new LoggingStopwatch(string.Format("{0} {1}", TAG, "Find Animal by CowNumber"))){
-						// int.Parse throws on non-numeric or overflowing input, so CowNumber must
-						// already hold only digits within int range.
-						animalId = _queryService.GetAnimalKey(CurrentHerd.AnimalGroupBPNumber, int.Parse(CowNumber));
+						// A tag number that is not a whole number within int range finds no animal.
+						int cowNumber;
+						animalId = int.TryParse(CowNumber, out cowNumber) ? _queryService.GetAnimalKey(CurrentHerd.AnimalGroupBPNumber, cowNumber) : null;
 					}
 				}
 				

@@ -254,7 +254,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 
             if (eventHandler != null)
             {
-                AnimalsLoadComplete(this, new AnimalsLoadedEventArgs(animalsLoaded));
+                eventHandler(this, new AnimalsLoadedEventArgs(animalsLoaded));
             }
 
             FindAnimalModel.CurrentHerd = CurrentHerd;

@@ -33,8 +33,9 @@ namespace DORVIREN.MINDALookup.Core.Domain.Model
 			get
 			{
 				// BirthingCodes reads and writes BirthingCodesCSV, which is limited to 500
-				// characters; a non-numeric entry throws FormatException when read.
-				return BirthingCodesCSV.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).Select(code => (BirthingCode)int.Parse(code)).ToArray();
+				// characters; a non-numeric entry throws FormatException when read, and a null
+				// column reads as no codes.
+				return (BirthingCodesCSV ?? string.Empty).Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).Select(code => (BirthingCode)int.Parse(code)).ToArray();
 			}
 			set { BirthingCodesCSV = string.Join(",", value.Select(code => ((int)code).ToString())); }
 		}
