@@ -134,8 +134,8 @@ namespace DORVIREN.MINDALookup.Android
                 {
                     var builder = DialogContentHelper.GetBuilder (ViewModel.NoInternetConnectionDialog,
                                                                   this,
-                                                                  (param0, param1) => { PopulateHerds (); },
-                                                                  (param0, param1) => { Back (); });
+                                                                  (sender, args) => { PopulateHerds (); },
+                                                                  (sender, args) => { Back (); });
                     RunOnUiThread (() => builder.Show ());
                     return;
                 }
@@ -188,8 +188,8 @@ namespace DORVIREN.MINDALookup.Android
                                    {
                         loadingLayoutRoot.Visibility = ViewStates.Gone;
                         var dialog = DialogContentHelper.GetBuilder (ViewModel.MINDAWebErrorLoadingHerdsDialog, this,
-                                                       (param0, param1) => { PopulateHerds (); },
-                                                       (param0, param1) => { Back (); }
+                                                       (sender, args) => { PopulateHerds (); },
+                                                       (sender, args) => { Back (); }
                         );
                         dialog.Show ();
                     });
@@ -202,7 +202,7 @@ namespace DORVIREN.MINDALookup.Android
             FindViewById<TextView>(Resource.Id.tv_selection_nodatatext).Visibility = ViewStates.Visible;
 			DialogContentHelper.GetBuilder (ViewModel.NoHerdsAvailableDialog,
 			                               this,
-			                               (param0, param1) => { 
+			                               (sender, args) => { 
                                                this.StartActivity (typeof (NoHerdsHelpActivity)); 
                                            }).Show ();
 		}
@@ -217,8 +217,8 @@ namespace DORVIREN.MINDALookup.Android
 		{
 			var builder = DialogContentHelper.GetBuilder (ViewModel.NoInternetConnectionDialog,
 			                                              this,
-			                                              (param0, param1) => PopulateHerds (),
-			                                              (param0, param1) => { Back (); });
+			                                              (sender, args) => PopulateHerds (),
+			                                              (sender, args) => { Back (); });
             // Posted to the UI thread so the dialog can be shown whichever thread calls this; the
             // created dialog is kept in _alert.
             RunOnUiThread(() =>

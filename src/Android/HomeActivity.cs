@@ -441,7 +441,7 @@ namespace DORVIREN.MINDALookup.Android
             // leaves 144 px.
             SlidingMenu.BehindOffset = (int)(width*0.2);
 
-            SlidingMenu.FindViewById<TextView>(Resource.Id.signOut).Click += (a, b) => SignOutConfirmation.Show();
+            SlidingMenu.FindViewById<TextView>(Resource.Id.signOut).Click += (sender, e) => SignOutConfirmation.Show();
 
             FindViewById<ListView>(Resource.Id.lstAnimals).ItemClick += (sender, args) =>
                                                                          {
@@ -935,7 +935,7 @@ namespace DORVIREN.MINDALookup.Android
             {
                 if (_herdUnavailableDialog == null)
                 {
-                    var builder = DialogContentHelper.GetBuilder(ViewModel.HerdUnavailableDialog, this, (param0, param1) =>
+                    var builder = DialogContentHelper.GetBuilder(ViewModel.HerdUnavailableDialog, this, (sender, args) =>
                                                                                       {
                                                                                           // For an external request this returns to the
                                                                                           // calling app. With no current herd, the selection
@@ -967,7 +967,7 @@ namespace DORVIREN.MINDALookup.Android
             {
                 if (_signOutConfirmation == null)
                 {
-                    var builder = DialogContentHelper.GetBuilder(ViewModel.SignOutDialog, this, (param0, param1) => SignOut(), (param0, param1) => { });
+                    var builder = DialogContentHelper.GetBuilder(ViewModel.SignOutDialog, this, (sender, args) => SignOut(), (sender, args) => { });
                     _signOutConfirmation = builder.Create();
                 }
 
@@ -982,7 +982,7 @@ namespace DORVIREN.MINDALookup.Android
             {
                 if (_noAnimalsDialog == null)
                 {
-                    var builder = DialogContentHelper.GetBuilder(ViewModel.NoAnimalsDialog, this, (param0, param1) =>
+                    var builder = DialogContentHelper.GetBuilder(ViewModel.NoAnimalsDialog, this, (sender, args) =>
                                                                                   {
                                                                                       LogHelper.Verbose(Tag, "Loading Herd selection view");
                                                                                       if (ViewModel.CurrentHerd == null)
@@ -1004,7 +1004,7 @@ namespace DORVIREN.MINDALookup.Android
             {
                 if (_noInternetConnectionDialog == null)
                 {
-                    var builder = DialogContentHelper.GetBuilder(ViewModel.NoInternetConnectionDialog, this, (param0, param1) =>
+                    var builder = DialogContentHelper.GetBuilder(ViewModel.NoInternetConnectionDialog, this, (sender, args) =>
                     {
                         // The retry runs on the thread pool. StartSync marshals its own dialog to
                         // the UI thread.
@@ -1024,7 +1024,7 @@ namespace DORVIREN.MINDALookup.Android
             {
                 if (_mindaWebServiceError == null)
                 {
-                    var builder = DialogContentHelper.GetBuilder(ViewModel.MINDAWebErrorLoadingHerdsDialog, this, (param0, param1) =>
+                    var builder = DialogContentHelper.GetBuilder(ViewModel.MINDAWebErrorLoadingHerdsDialog, this, (sender, args) =>
                     {
                         System.Threading.ThreadPool.QueueUserWorkItem(context => {
                             // Re-arms _manualSync, which FinishSync cleared, so a repeated failure
@@ -1047,7 +1047,7 @@ namespace DORVIREN.MINDALookup.Android
             {
                 if (_permissionError == null)
                 {
-                    var builder = DialogContentHelper.GetBuilder(ViewModel.HerdNotFoundDialog, this, (param0, param1) =>
+                    var builder = DialogContentHelper.GetBuilder(ViewModel.HerdNotFoundDialog, this, (sender, args) =>
                     {
                         if(LookupApplication.ExternalRequest != null)
                             LookupApplication.ReturnLink_Click(null, new EventArgs());
@@ -1066,7 +1066,7 @@ namespace DORVIREN.MINDALookup.Android
             {
                 if (_animalNotFound == null)
                 {
-                    var builder = DialogContentHelper.GetBuilder(ViewModel.AnimalNotFoundDialog, this, (param0, param1) =>
+                    var builder = DialogContentHelper.GetBuilder(ViewModel.AnimalNotFoundDialog, this, (sender, args) =>
                     {
                         if (LookupApplication.ExternalRequest != null)
                             LookupApplication.ReturnLink_Click(null, new EventArgs());
@@ -1092,7 +1092,7 @@ namespace DORVIREN.MINDALookup.Android
             if (!ViewModel.AnimalsExistForHerd(herd.AnimalGroupBPNumber) && !LookupApplication.ConnectivityService.IsConnected)
             {
                 var builder = DialogContentHelper.GetBuilder(ViewModel.NoInternetConnectionDialog, this,
-                                                             (param0, param1) => HerdMenuItem_Click(herd), null);
+                                                             (sender, args) => HerdMenuItem_Click(herd), null);
                 var dialog = builder.Create();
                 dialog.Show();
                 return;

@@ -30,13 +30,13 @@ namespace DORVIREN.MINDASuite.Core.Android.MINDAAccountManager
 				 {
 					 _signInFailedDialog = DialogContentHelper.GetBuilder(_viewModel.SignInFailedDialog,
 																		this,
-																		(a, e) => {
+																		(sender, e) => {
 																			 	// The help button opens the help screen and then
 																			 	// dismisses this dialog through the cached property.
 																			 	StartActivity(typeof(SignInHelpActivity));
 																		 		SignInFailedDialog.Cancel();
 															 				}, 
-														 					(a, e) => {}).Create();
+														 					(sender, e) => {}).Create();
 				 }
 
 				 return _signInFailedDialog;
