@@ -286,7 +286,7 @@ namespace DORVIREN.MINDALookup.Core.Services
 		/// </summary>
 		public void UpdateAllAnimals (IEnumerable<Animal> animals, String animalGroupBPNumber)
 		{
-			int[] updatedAnimalKeys = animals.Select (a2 => a2.AnimalKey).ToArray ();
+			int[] updatedAnimalKeys = animals.Select (animal => animal.AnimalKey).ToArray ();
 			using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Deleting animals"))) {
 				lock (_lock) {
 					_context.RunInTransaction (() => {
@@ -378,9 +378,9 @@ namespace DORVIREN.MINDALookup.Core.Services
 				using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Update Matings Batch"))) {
 					lock (_lock) {
 						_context.RunInTransaction (() => {
-							foreach (var _animalKey in batch) {
-								_context.Execute ("delete from Mating where AnimalKey=?", _animalKey.Key);
-								foreach (var mating in _animalKey) {
+							foreach (var animalMatings in batch) {
+								_context.Execute ("delete from Mating where AnimalKey=?", animalMatings.Key);
+								foreach (var mating in animalMatings) {
 									_context.Insert (mating);
 								}
 							}
@@ -415,9 +415,9 @@ namespace DORVIREN.MINDALookup.Core.Services
 				using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Update Calvings Batch"))) {
 					lock (_lock) {
 						_context.RunInTransaction (() => {
-							foreach (var _animalKey in batch) {
-								_context.Execute ("delete from Calving where AnimalKey=?", _animalKey.Key);
-								foreach (var calving in _animalKey) {
+							foreach (var animalCalvings in batch) {
+								_context.Execute ("delete from Calving where AnimalKey=?", animalCalvings.Key);
+								foreach (var calving in animalCalvings) {
 									_context.Insert (calving);
 								}
 							}
@@ -453,9 +453,9 @@ namespace DORVIREN.MINDALookup.Core.Services
 				using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Update Treatments Batch"))) {
 					lock (_lock) {
 						_context.RunInTransaction (() => {
-							foreach (var _animalKey in batch) {
-								_context.Execute ("delete from Treatment where AnimalKey=?", _animalKey.Key);
-								foreach (var treatment in _animalKey) {
+							foreach (var animalTreatments in batch) {
+								_context.Execute ("delete from Treatment where AnimalKey=?", animalTreatments.Key);
+								foreach (var treatment in animalTreatments) {
 									_context.Insert (treatment);
 								}
 							}

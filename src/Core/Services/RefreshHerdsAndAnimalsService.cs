@@ -157,7 +157,7 @@ namespace DORVIREN.MINDALookup.Core.Services
 				{
 					foreach (var animal in animals)
 					{
-						var animalDto = new Animal
+						var animalEntity = new Animal
 						{
 							AnimalGroupBPNumber = animalGroupBPNumber,
 							AnimalKey = animal.AnimalKey,
@@ -171,9 +171,9 @@ namespace DORVIREN.MINDALookup.Core.Services
 						// "J" give "F J"; a null or empty list gives an empty string. The Any
 						// check is needed because Aggregate without a seed throws on an empty
 						// sequence.
-						animalDto.Characteristics = new AnimalCharacteristics()
+						animalEntity.Characteristics = new AnimalCharacteristics()
 						{
-							AnimalKey = animalDto.AnimalKey,
+							AnimalKey = animalEntity.AnimalKey,
 							BreedMakeUp = animal.Breed != null && animal.Breed.Any() ? animal.Breed.Select(b => b.ToString()).Aggregate((a, b) => { return string.Format("{0} {1}", a, b); }) : string.Empty,
 							IsDNAProfiled = animal.IsDnaProfiled,
 						};
@@ -184,117 +184,117 @@ namespace DORVIREN.MINDALookup.Core.Services
 							// A blank or whitespace-only prefix is passed as null rather than
 							// empty; any other prefix is trimmed. The dam and sire IDs below
 							// follow the same rule.
-							animalDto.BirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.BirthId.Prefix) ? (string)null : animal.BirthId.Prefix.Trim(), animal.BirthId.TruncatedYear, animal.BirthId.SequenceNumber);
+							animalEntity.BirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.BirthId.Prefix) ? (string)null : animal.BirthId.Prefix.Trim(), animal.BirthId.TruncatedYear, animal.BirthId.SequenceNumber);
 						}
 
 						if (animal.Ancestry != null)
 						{
-							animalDto.Characteristics.DamManagementNumber = animal.Ancestry.DamManagementNumber;
-							animalDto.Characteristics.DamName = animal.Ancestry.DamName;
-							animalDto.Characteristics.SireBullCode = animal.Ancestry.SireBullCode;
-							animalDto.Characteristics.SireName = animal.Ancestry.SireName;
+							animalEntity.Characteristics.DamManagementNumber = animal.Ancestry.DamManagementNumber;
+							animalEntity.Characteristics.DamName = animal.Ancestry.DamName;
+							animalEntity.Characteristics.SireBullCode = animal.Ancestry.SireBullCode;
+							animalEntity.Characteristics.SireName = animal.Ancestry.SireName;
 							if (animal.Ancestry.DamBirthId != null)
 							{
-								animalDto.Characteristics.DamBirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.Ancestry.DamBirthId.Prefix) ? (string)null : animal.Ancestry.DamBirthId.Prefix.Trim(), animal.Ancestry.DamBirthId.TruncatedYear, animal.Ancestry.DamBirthId.SequenceNumber);
+								animalEntity.Characteristics.DamBirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.Ancestry.DamBirthId.Prefix) ? (string)null : animal.Ancestry.DamBirthId.Prefix.Trim(), animal.Ancestry.DamBirthId.TruncatedYear, animal.Ancestry.DamBirthId.SequenceNumber);
 							}
 							if (animal.Ancestry.SireBirthId != null)
 							{
-								animalDto.Characteristics.SireBirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.Ancestry.SireBirthId.Prefix) ? (string)null : animal.Ancestry.SireBirthId.Prefix.Trim(), animal.Ancestry.SireBirthId.TruncatedYear, animal.Ancestry.SireBirthId.SequenceNumber);
+								animalEntity.Characteristics.SireBirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.Ancestry.SireBirthId.Prefix) ? (string)null : animal.Ancestry.SireBirthId.Prefix.Trim(), animal.Ancestry.SireBirthId.TruncatedYear, animal.Ancestry.SireBirthId.SequenceNumber);
 							}
 						}
 
 						if (animal.ProductionWorth != null)
 						{
-							animalDto.Characteristics.ProductionWorthValue = animal.ProductionWorth.Value;
-							animalDto.Characteristics.ProductionWorthReliability = animal.ProductionWorth.Reliability;
+							animalEntity.Characteristics.ProductionWorthValue = animal.ProductionWorth.Value;
+							animalEntity.Characteristics.ProductionWorthReliability = animal.ProductionWorth.Reliability;
 						}
 
 						if (animal.BreedingWorth != null)
 						{
-							animalDto.Characteristics.BreedingWorthValue = animal.BreedingWorth.Value;
-							animalDto.Characteristics.BreedingWorthReliability = animal.BreedingWorth.Reliability;
+							animalEntity.Characteristics.BreedingWorthValue = animal.BreedingWorth.Value;
+							animalEntity.Characteristics.BreedingWorthReliability = animal.BreedingWorth.Reliability;
 						}
 
 						if (animal.Reproduction != null)
 						{
-							animalDto.Characteristics.ExpectedCalvingDate = animal.Reproduction.ExpectedCalvingDate;
+							animalEntity.Characteristics.ExpectedCalvingDate = animal.Reproduction.ExpectedCalvingDate;
 							if (animal.Reproduction.PregnancyDiagnosis != null)
 							{
-								animalDto.Characteristics.PregnancyDiagnosisDate = animal.Reproduction.PregnancyDiagnosis.Date;
-								animalDto.Characteristics.PregnancyDiagnosisStatus = animal.Reproduction.PregnancyDiagnosis.Status;
+								animalEntity.Characteristics.PregnancyDiagnosisDate = animal.Reproduction.PregnancyDiagnosis.Date;
+								animalEntity.Characteristics.PregnancyDiagnosisStatus = animal.Reproduction.PregnancyDiagnosis.Status;
 							}
 						}
 
 						// Always created, even with no production data, so every animal has a
 						// HerdTestInfo row keyed to it; the Has* flags show which sections were
 						// filled.
-						animalDto.HerdTestInfo = new HerdTestInfo
+						animalEntity.HerdTestInfo = new HerdTestInfo
 						{
-							AnimalKey = animalDto.AnimalKey
+							AnimalKey = animalEntity.AnimalKey
 						};
 
 						if (animal.Production != null)
 						{
 							if (animal.Production.LatestTestResults != null)
 							{
-								animalDto.HerdTestInfo.HasLatestHerdTest = true;
-								animalDto.HerdTestInfo.LatestHerdTestDate = animal.Production.LatestTestResults.HerdTestDate;
-								animalDto.HerdTestInfo.LatestAMVolume = animal.Production.LatestTestResults.AmVolume;
-								animalDto.HerdTestInfo.LatestAMVolumeIsDerived = animal.Production.LatestTestResults.AmVolumeIsDerived;
-								animalDto.HerdTestInfo.LatestFatIsDerived = animal.Production.LatestTestResults.FatIsDerived;
-								animalDto.HerdTestInfo.LatestFatKg = animal.Production.LatestTestResults.FatKg;
-								animalDto.HerdTestInfo.LatestFatPercentage = animal.Production.LatestTestResults.FatPercentage;
-								animalDto.HerdTestInfo.LatestPMVolume = animal.Production.LatestTestResults.PmVolume;
-								animalDto.HerdTestInfo.LatestPMVolumeIsDerived = animal.Production.LatestTestResults.PmVolumeIsDerived;
-								animalDto.HerdTestInfo.LatestProteinIsDerived = animal.Production.LatestTestResults.ProteinIsDerived;
-								animalDto.HerdTestInfo.LatestProteinKg = animal.Production.LatestTestResults.ProteinKg;
-								animalDto.HerdTestInfo.LatestProteinPercentage = animal.Production.LatestTestResults.ProteinPercentage;
-								animalDto.HerdTestInfo.LatestSolidsIsDerived = animal.Production.LatestTestResults.SolidsKgIsDerived;
-								animalDto.HerdTestInfo.LatestSolidsKg = animal.Production.LatestTestResults.SolidsKg;
-								animalDto.HerdTestInfo.LatestSomaticCellCount = animal.Production.LatestTestResults.SomaticCellCount;
+								animalEntity.HerdTestInfo.HasLatestHerdTest = true;
+								animalEntity.HerdTestInfo.LatestHerdTestDate = animal.Production.LatestTestResults.HerdTestDate;
+								animalEntity.HerdTestInfo.LatestAMVolume = animal.Production.LatestTestResults.AmVolume;
+								animalEntity.HerdTestInfo.LatestAMVolumeIsDerived = animal.Production.LatestTestResults.AmVolumeIsDerived;
+								animalEntity.HerdTestInfo.LatestFatIsDerived = animal.Production.LatestTestResults.FatIsDerived;
+								animalEntity.HerdTestInfo.LatestFatKg = animal.Production.LatestTestResults.FatKg;
+								animalEntity.HerdTestInfo.LatestFatPercentage = animal.Production.LatestTestResults.FatPercentage;
+								animalEntity.HerdTestInfo.LatestPMVolume = animal.Production.LatestTestResults.PmVolume;
+								animalEntity.HerdTestInfo.LatestPMVolumeIsDerived = animal.Production.LatestTestResults.PmVolumeIsDerived;
+								animalEntity.HerdTestInfo.LatestProteinIsDerived = animal.Production.LatestTestResults.ProteinIsDerived;
+								animalEntity.HerdTestInfo.LatestProteinKg = animal.Production.LatestTestResults.ProteinKg;
+								animalEntity.HerdTestInfo.LatestProteinPercentage = animal.Production.LatestTestResults.ProteinPercentage;
+								animalEntity.HerdTestInfo.LatestSolidsIsDerived = animal.Production.LatestTestResults.SolidsKgIsDerived;
+								animalEntity.HerdTestInfo.LatestSolidsKg = animal.Production.LatestTestResults.SolidsKg;
+								animalEntity.HerdTestInfo.LatestSomaticCellCount = animal.Production.LatestTestResults.SomaticCellCount;
 							}
 
 							if (animal.Production.PreviousTestResults != null)
 							{
-								animalDto.HerdTestInfo.HasPreviousHerdTest = true;
-								animalDto.HerdTestInfo.PreviousHerdTestDate = animal.Production.PreviousTestResults.HerdTestDate;
-								animalDto.HerdTestInfo.PreviousAMVolume = animal.Production.PreviousTestResults.AmVolume;
-								animalDto.HerdTestInfo.PreviousAMVolumeIsDerived = animal.Production.PreviousTestResults.AmVolumeIsDerived;
-								animalDto.HerdTestInfo.PreviousFatIsDerived = animal.Production.PreviousTestResults.FatIsDerived;
-								animalDto.HerdTestInfo.PreviousFatKg = animal.Production.PreviousTestResults.FatKg;
-								animalDto.HerdTestInfo.PreviousFatPercentage = animal.Production.PreviousTestResults.FatPercentage;
-								animalDto.HerdTestInfo.PreviousPMVolume = animal.Production.PreviousTestResults.PmVolume;
-								animalDto.HerdTestInfo.PreviousPMVolumeIsDerived = animal.Production.PreviousTestResults.PmVolumeIsDerived;
-								animalDto.HerdTestInfo.PreviousProteinIsDerived = animal.Production.PreviousTestResults.ProteinIsDerived;
-								animalDto.HerdTestInfo.PreviousProteinKg = animal.Production.PreviousTestResults.ProteinKg;
-								animalDto.HerdTestInfo.PreviousProteinPercentage = animal.Production.PreviousTestResults.ProteinPercentage;
-								animalDto.HerdTestInfo.PreviousSolidsIsDerived = animal.Production.PreviousTestResults.SolidsKgIsDerived;
-								animalDto.HerdTestInfo.PreviousSolidsKg = animal.Production.PreviousTestResults.SolidsKg;
-								animalDto.HerdTestInfo.PreviousSomaticCellCount = animal.Production.PreviousTestResults.SomaticCellCount;
+								animalEntity.HerdTestInfo.HasPreviousHerdTest = true;
+								animalEntity.HerdTestInfo.PreviousHerdTestDate = animal.Production.PreviousTestResults.HerdTestDate;
+								animalEntity.HerdTestInfo.PreviousAMVolume = animal.Production.PreviousTestResults.AmVolume;
+								animalEntity.HerdTestInfo.PreviousAMVolumeIsDerived = animal.Production.PreviousTestResults.AmVolumeIsDerived;
+								animalEntity.HerdTestInfo.PreviousFatIsDerived = animal.Production.PreviousTestResults.FatIsDerived;
+								animalEntity.HerdTestInfo.PreviousFatKg = animal.Production.PreviousTestResults.FatKg;
+								animalEntity.HerdTestInfo.PreviousFatPercentage = animal.Production.PreviousTestResults.FatPercentage;
+								animalEntity.HerdTestInfo.PreviousPMVolume = animal.Production.PreviousTestResults.PmVolume;
+								animalEntity.HerdTestInfo.PreviousPMVolumeIsDerived = animal.Production.PreviousTestResults.PmVolumeIsDerived;
+								animalEntity.HerdTestInfo.PreviousProteinIsDerived = animal.Production.PreviousTestResults.ProteinIsDerived;
+								animalEntity.HerdTestInfo.PreviousProteinKg = animal.Production.PreviousTestResults.ProteinKg;
+								animalEntity.HerdTestInfo.PreviousProteinPercentage = animal.Production.PreviousTestResults.ProteinPercentage;
+								animalEntity.HerdTestInfo.PreviousSolidsIsDerived = animal.Production.PreviousTestResults.SolidsKgIsDerived;
+								animalEntity.HerdTestInfo.PreviousSolidsKg = animal.Production.PreviousTestResults.SolidsKg;
+								animalEntity.HerdTestInfo.PreviousSomaticCellCount = animal.Production.PreviousTestResults.SomaticCellCount;
 							}
 
 							if (animal.Production.SeasonToDateResults != null)
 							{
-								animalDto.HerdTestInfo.HasSeasonToDate = true;
-								animalDto.HerdTestInfo.SeasonToDateDaysInMilk = animal.Production.SeasonToDateResults.DaysInMilk;
-								animalDto.HerdTestInfo.SeasonToDateFatIsDerived = animal.Production.SeasonToDateResults.FatIsDerived;
-								animalDto.HerdTestInfo.SeasonToDateFatKg = animal.Production.SeasonToDateResults.FatKg;
-								animalDto.HerdTestInfo.SeasonToDateFatPercentage = animal.Production.SeasonToDateResults.FatPercentage;
-								animalDto.HerdTestInfo.SeasonToDateProteinIsDerived = animal.Production.SeasonToDateResults.ProteinIsDerived;
-								animalDto.HerdTestInfo.SeasonToDateProteinKg = animal.Production.SeasonToDateResults.ProteinKg;
-								animalDto.HerdTestInfo.SeasonToDateProteinPercentage = animal.Production.SeasonToDateResults.ProteinPercentage;
-								animalDto.HerdTestInfo.SeasonToDateSolidsKg = animal.Production.SeasonToDateResults.SolidsKg;
-								animalDto.HerdTestInfo.SeasonToDateSolidsKgIsDerived = animal.Production.SeasonToDateResults.SolidsKgIsDerived;
+								animalEntity.HerdTestInfo.HasSeasonToDate = true;
+								animalEntity.HerdTestInfo.SeasonToDateDaysInMilk = animal.Production.SeasonToDateResults.DaysInMilk;
+								animalEntity.HerdTestInfo.SeasonToDateFatIsDerived = animal.Production.SeasonToDateResults.FatIsDerived;
+								animalEntity.HerdTestInfo.SeasonToDateFatKg = animal.Production.SeasonToDateResults.FatKg;
+								animalEntity.HerdTestInfo.SeasonToDateFatPercentage = animal.Production.SeasonToDateResults.FatPercentage;
+								animalEntity.HerdTestInfo.SeasonToDateProteinIsDerived = animal.Production.SeasonToDateResults.ProteinIsDerived;
+								animalEntity.HerdTestInfo.SeasonToDateProteinKg = animal.Production.SeasonToDateResults.ProteinKg;
+								animalEntity.HerdTestInfo.SeasonToDateProteinPercentage = animal.Production.SeasonToDateResults.ProteinPercentage;
+								animalEntity.HerdTestInfo.SeasonToDateSolidsKg = animal.Production.SeasonToDateResults.SolidsKg;
+								animalEntity.HerdTestInfo.SeasonToDateSolidsKgIsDerived = animal.Production.SeasonToDateResults.SolidsKgIsDerived;
 								// Computed from the whole animal DTO rather than copied from a
 								// single field.
-								animalDto.HerdTestInfo.SeasonToDateSomaticCellCountExceeded = LookupDomainHelper.SCCExceeded(animal);
-								animalDto.HerdTestInfo.SeasonToDateVolume = animal.Production.SeasonToDateResults.Volume;
-								animalDto.HerdTestInfo.SeasonToDateVolumeIsDerived = animal.Production.SeasonToDateResults.VolumeIsDerived;
-								animalDto.HerdTestInfo.DryOffDate = animal.Production.SeasonToDateResults.DryOffDate;
+								animalEntity.HerdTestInfo.SeasonToDateSomaticCellCountExceeded = LookupDomainHelper.SCCExceeded(animal);
+								animalEntity.HerdTestInfo.SeasonToDateVolume = animal.Production.SeasonToDateResults.Volume;
+								animalEntity.HerdTestInfo.SeasonToDateVolumeIsDerived = animal.Production.SeasonToDateResults.VolumeIsDerived;
+								animalEntity.HerdTestInfo.DryOffDate = animal.Production.SeasonToDateResults.DryOffDate;
 							}
 						}
 
-						animalEntities.Add(animalDto);
+						animalEntities.Add(animalEntity);
 					}
 				}
 

@@ -52,38 +52,38 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
         {
             Data = new List<DataSectionModel>();
             
-            DataSectionModel data1 = new DataSectionModel { Header = "Latest Herd Test" };
-            data1.Rows.Add(new LabelledDataRowModel() { Label = SomaticCellCountTitle, Value = LatestSomaticCellCount });
+            DataSectionModel latestHerdTestSection = new DataSectionModel { Header = "Latest Herd Test" };
+            latestHerdTestSection.Rows.Add(new LabelledDataRowModel() { Label = SomaticCellCountTitle, Value = LatestSomaticCellCount });
             // The Exceeded row takes the season-to-date exceeded text, not a latest figure, so it
             // shows "-" when there is no season-to-date data even if a latest test exists.
-            data1.Rows.Add(new LabelledDataRowModel() { Label = ExceededTitle, Value = SeasonToDateSomaticCellCount });
+            latestHerdTestSection.Rows.Add(new LabelledDataRowModel() { Label = ExceededTitle, Value = SeasonToDateSomaticCellCount });
             // This is the header row for the second column. Every TwoColumnDataRowModel in this
             // section below it puts a latest value in Value and a season-to-date value in Value2.
-            data1.Rows.Add(new RightColumnTitleDataRowModel() { Value = SeasonToDateTitle } );
-            data1.Rows.Add(new TwoColumnDataRowModel { Label = PMVolumeTitle, Value = LatestPMVolume, Derived = LatestPMVolumeIsDerived, Value2 = SeasonToDateVolume, Derived2 = SeasonToDateVolumeIsDerived });
+            latestHerdTestSection.Rows.Add(new RightColumnTitleDataRowModel() { Value = SeasonToDateTitle } );
+            latestHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = PMVolumeTitle, Value = LatestPMVolume, Derived = LatestPMVolumeIsDerived, Value2 = SeasonToDateVolume, Derived2 = SeasonToDateVolumeIsDerived });
             // There is no season-to-date AM figure; the total volume appears once, on the PM row
             // above, and this cell is filled with the empty marker.
-            data1.Rows.Add(new TwoColumnDataRowModel { Label = AMVolumeTitle, Value = LatestAMVolume, Derived = LatestAMVolumeIsDerived, Value2 = EMPTY_VALUE });
-            data1.Rows.Add(new TwoColumnDataRowModel { Label = MilkSolidsKgTitle, Value = LatestMilkSolidsKg, Value2 = SeasonToDateMilkSolidsKg });
-            data1.Rows.Add(new TwoColumnDataRowModel { Label = FatKgTitle, Value = LatestFatKg, Value2 = SeasonToDateFatKg });
-            data1.Rows.Add(new TwoColumnDataRowModel { Label = FatPercentageTitle, Value = LatestFatPercentage, Value2 = SeasonToDateFatPercentage });
-            data1.Rows.Add(new TwoColumnDataRowModel { Label = ProteinKgTitle, Value = LatestProteinKg, Value2 = SeasonToDateProteinKg });
-            data1.Rows.Add(new TwoColumnDataRowModel { Label = ProteinPercentageTitle, Value = LatestProteinPercentage, Value2 = SeasonToDateProteinPercentage });
-            Data.Add(data1);
+            latestHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = AMVolumeTitle, Value = LatestAMVolume, Derived = LatestAMVolumeIsDerived, Value2 = EMPTY_VALUE });
+            latestHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = MilkSolidsKgTitle, Value = LatestMilkSolidsKg, Value2 = SeasonToDateMilkSolidsKg });
+            latestHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = FatKgTitle, Value = LatestFatKg, Value2 = SeasonToDateFatKg });
+            latestHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = FatPercentageTitle, Value = LatestFatPercentage, Value2 = SeasonToDateFatPercentage });
+            latestHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = ProteinKgTitle, Value = LatestProteinKg, Value2 = SeasonToDateProteinKg });
+            latestHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = ProteinPercentageTitle, Value = LatestProteinPercentage, Value2 = SeasonToDateProteinPercentage });
+            Data.Add(latestHerdTestSection);
 
-            DataSectionModel data2 = new DataSectionModel { Header = "Previous Herd Test" };
-            data2.Rows.Add(new LabelledDataRowModel() { Label = "Date", Value = PreviousHerdTestDate });
+            DataSectionModel previousHerdTestSection = new DataSectionModel { Header = "Previous Herd Test" };
+            previousHerdTestSection.Rows.Add(new LabelledDataRowModel() { Label = "Date", Value = PreviousHerdTestDate });
             // An empty label lets the time-since text sit under the date as a continuation row.
-            data2.Rows.Add(new LabelledDataRowModel() { Label = string.Empty, Value = PreviousHerdTestDifferenceString });
-            data2.Rows.Add(new TwoColumnDataRowModel { Label = SomaticCellCountTitle, Value = PreviousSomaticCellCount });
-            data2.Rows.Add(new TwoColumnDataRowModel { Label = PMVolumeTitle, Value = PreviousPMVolume, Derived = PreviousPMVolumeIsDerived });
-            data2.Rows.Add(new TwoColumnDataRowModel { Label = AMVolumeTitle, Value = PreviousAMVolume, Derived = PreviousAMVolumeIsDerived });
-            data2.Rows.Add(new TwoColumnDataRowModel { Label = MilkSolidsKgTitle, Value = PreviousMilkSolidsKg });
-            data2.Rows.Add(new TwoColumnDataRowModel { Label = FatKgTitle, Value = PreviousFatKg });
-            data2.Rows.Add(new TwoColumnDataRowModel { Label = FatPercentageTitle, Value = PreviousFatPercentage });
-            data2.Rows.Add(new TwoColumnDataRowModel { Label = ProteinKgTitle, Value = PreviousProteinKg });
-            data2.Rows.Add(new TwoColumnDataRowModel { Label = ProteinPercentageTitle, Value = PreviousProteinPercentage });
-            Data.Add(data2);
+            previousHerdTestSection.Rows.Add(new LabelledDataRowModel() { Label = string.Empty, Value = PreviousHerdTestDifferenceString });
+            previousHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = SomaticCellCountTitle, Value = PreviousSomaticCellCount });
+            previousHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = PMVolumeTitle, Value = PreviousPMVolume, Derived = PreviousPMVolumeIsDerived });
+            previousHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = AMVolumeTitle, Value = PreviousAMVolume, Derived = PreviousAMVolumeIsDerived });
+            previousHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = MilkSolidsKgTitle, Value = PreviousMilkSolidsKg });
+            previousHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = FatKgTitle, Value = PreviousFatKg });
+            previousHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = FatPercentageTitle, Value = PreviousFatPercentage });
+            previousHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = ProteinKgTitle, Value = PreviousProteinKg });
+            previousHerdTestSection.Rows.Add(new TwoColumnDataRowModel { Label = ProteinPercentageTitle, Value = PreviousProteinPercentage });
+            Data.Add(previousHerdTestSection);
         }
 
         /// <summary>
