@@ -829,7 +829,6 @@ namespace DORVIREN.MINDALookup.Android
             {
                 var view = adapter.GetView(i, null, null);
                 var herd = adapter[i];
-                var divider = view.FindViewById<View>(Resource.Id.divHerd);
                 view.Click += (sender, args) => HerdMenuItem_Click(herd);
                 menu.AddView(view);
             }

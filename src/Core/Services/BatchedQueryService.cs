@@ -287,7 +287,7 @@ namespace DORVIREN.MINDALookup.Core.Services
 		public void UpdateAllAnimals (IEnumerable<Animal> animals, String animalGroupBPNumber)
 		{
 			int[] updatedAnimalKeys = animals.Select (animal => animal.AnimalKey).ToArray ();
-			using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Deleting animals"))) {
+			using (new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Deleting animals"))) {
 				lock (_lock) {
 					_context.RunInTransaction (() => {
 						// Existing keys are read inside the transaction, so the key list matches
@@ -307,12 +307,12 @@ namespace DORVIREN.MINDALookup.Core.Services
 				}
 			}
 
-			using (var p = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Updating Animals"))) {
+			using (new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Updating Animals"))) {
 				// Each batch writes Animal, Characteristics and HerdTestInfo in three separate
 				// transactions. All three tables share AnimalKey as their primary key, as the
 				// Delete calls above show.
 				foreach (var batch in animals.Batch (BATCH_SIZE)) {
-					using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Updating Animals Batch"))) {
+					using (new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Updating Animals Batch"))) {
 						lock (_lock) {
 							_context.RunInTransaction (() => {
 								foreach (var animal in batch) {
@@ -321,7 +321,7 @@ namespace DORVIREN.MINDALookup.Core.Services
 							});
 						}
 					}
-					using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Updating Characteristics Batch"))) {
+					using (new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Updating Characteristics Batch"))) {
 						lock (_lock) {
 							_context.RunInTransaction (() => {
 								foreach (var animal in batch) {
@@ -330,7 +330,7 @@ namespace DORVIREN.MINDALookup.Core.Services
 							});
 						}
 					}
-					using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Updating HerdTestInfo Batch"))) {
+					using (new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Updating HerdTestInfo Batch"))) {
 						lock (_lock) {
 							_context.RunInTransaction (() => {
 								foreach (var animal in batch) {
@@ -375,7 +375,7 @@ namespace DORVIREN.MINDALookup.Core.Services
 			// inserts in the same transaction, or the old rows would remain alongside the new
 			// ones.
 			foreach (var batch in matings.GroupBy (x => x.AnimalKey).Batch (15)) {
-				using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Update Matings Batch"))) {
+				using (new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Update Matings Batch"))) {
 					lock (_lock) {
 						_context.RunInTransaction (() => {
 							foreach (var animalMatings in batch) {
@@ -412,7 +412,7 @@ namespace DORVIREN.MINDALookup.Core.Services
 			}
 
 			foreach (var batch in calvings.GroupBy (x => x.AnimalKey).Batch (15)) {
-				using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Update Calvings Batch"))) {
+				using (new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Update Calvings Batch"))) {
 					lock (_lock) {
 						_context.RunInTransaction (() => {
 							foreach (var animalCalvings in batch) {
@@ -450,7 +450,7 @@ namespace DORVIREN.MINDALookup.Core.Services
 			}
 
 			foreach (var batch in treatments.GroupBy (x => x.AnimalKey).Batch (15)) {
-				using (var s = new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Update Treatments Batch"))) {
+				using (new LoggingStopwatch (String.Format ("{0} {1}", TAG, "Inserting/Update Treatments Batch"))) {
 					lock (_lock) {
 						_context.RunInTransaction (() => {
 							foreach (var animalTreatments in batch) {

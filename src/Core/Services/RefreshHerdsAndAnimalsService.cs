@@ -184,7 +184,7 @@ namespace DORVIREN.MINDALookup.Core.Services
 							// A blank or whitespace-only prefix is passed as null rather than
 							// empty; any other prefix is trimmed. The dam and sire IDs below
 							// follow the same rule.
-							animalEntity.BirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.BirthId.Prefix) ? (string)null : animal.BirthId.Prefix.Trim(), animal.BirthId.TruncatedYear, animal.BirthId.SequenceNumber);
+							animalEntity.BirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.BirthId.Prefix) ? null : animal.BirthId.Prefix.Trim(), animal.BirthId.TruncatedYear, animal.BirthId.SequenceNumber);
 						}
 
 						if (animal.Ancestry != null)
@@ -195,11 +195,11 @@ namespace DORVIREN.MINDALookup.Core.Services
 							animalEntity.Characteristics.SireName = animal.Ancestry.SireName;
 							if (animal.Ancestry.DamBirthId != null)
 							{
-								animalEntity.Characteristics.DamBirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.Ancestry.DamBirthId.Prefix) ? (string)null : animal.Ancestry.DamBirthId.Prefix.Trim(), animal.Ancestry.DamBirthId.TruncatedYear, animal.Ancestry.DamBirthId.SequenceNumber);
+								animalEntity.Characteristics.DamBirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.Ancestry.DamBirthId.Prefix) ? null : animal.Ancestry.DamBirthId.Prefix.Trim(), animal.Ancestry.DamBirthId.TruncatedYear, animal.Ancestry.DamBirthId.SequenceNumber);
 							}
 							if (animal.Ancestry.SireBirthId != null)
 							{
-								animalEntity.Characteristics.SireBirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.Ancestry.SireBirthId.Prefix) ? (string)null : animal.Ancestry.SireBirthId.Prefix.Trim(), animal.Ancestry.SireBirthId.TruncatedYear, animal.Ancestry.SireBirthId.SequenceNumber);
+								animalEntity.Characteristics.SireBirthId = DomainHelper.BirthId(string.IsNullOrWhiteSpace(animal.Ancestry.SireBirthId.Prefix) ? null : animal.Ancestry.SireBirthId.Prefix.Trim(), animal.Ancestry.SireBirthId.TruncatedYear, animal.Ancestry.SireBirthId.SequenceNumber);
 							}
 						}
 

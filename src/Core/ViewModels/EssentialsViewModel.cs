@@ -532,9 +532,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 			get
 			{
 				if (!ShowExpectedCalving) return EMPTY_VALUE;
-				
-				var dt = Animal.Characteristics.ExpectedCalvingDate;
-				return DateTimeExtensions.GetDifferenceString (dt.Value);
+				return DateTimeExtensions.GetDifferenceString (Animal.Characteristics.ExpectedCalvingDate.Value);
 			}
 		}
 

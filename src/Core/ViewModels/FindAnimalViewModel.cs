@@ -104,9 +104,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 		{
 			get 
 			{
-				var match = DomainHelper.BirthIDPrefixRegex.IsMatch(BirthIDParticipantCode);
-				
-				return match;
+				return DomainHelper.BirthIDPrefixRegex.IsMatch(BirthIDParticipantCode);
 			}
 		}
 		

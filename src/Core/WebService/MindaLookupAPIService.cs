@@ -55,11 +55,7 @@ namespace DORVIREN.MINDALookup.Core.WebService
 
             LogHelper.Verbose(TAG, "url: {0}",url);
 
-            
-            string json = _oAuth2Client.GetRequest(url, accessToken);
-
-           
-            return json;
+            return _oAuth2Client.GetRequest(url, accessToken);
         }
 
         #endregion
