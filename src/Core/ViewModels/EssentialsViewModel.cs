@@ -300,7 +300,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 				var reproductionSection = new DataSectionModel{ Header = "Reproduction Summary" };
 				reproductionSection.Rows.Add (new LabelledDataRowModel {
 				                                  	Label = PDTitle,
-				                                  	Value = string.IsNullOrEmpty(Animal.Characteristics.PregnancyDiagnosisStatus) ? "-" : Animal.Characteristics.PregnancyDiagnosisStatus
+				                                  	Value = string.IsNullOrEmpty(Animal.Characteristics.PregnancyDiagnosisStatus) ? EMPTY_VALUE : Animal.Characteristics.PregnancyDiagnosisStatus
 				                                  });
 				reproductionSection.Rows.Add (new LabelledDataRowModel {
 				                                  	Label = ExpectedCalvingTitle,
@@ -377,7 +377,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 		public string GetDisplayString (string rawString)
 		{
 			if (string.IsNullOrEmpty (rawString)) {
-					return "-";
+					return EMPTY_VALUE;
 			}
 		    
 			return rawString;
@@ -397,12 +397,12 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 		
 		public string SomaticCellCount
 		{
-			get { return HasLastHerdTest ? Animal.HerdTestInfo.LatestSomaticCellCount.ToString() : "-"; }
+			get { return HasLastHerdTest ? Animal.HerdTestInfo.LatestSomaticCellCount.ToString() : EMPTY_VALUE; }
 		}
 		
 		public string SomaticCellCountExceeded
 		{
-			get { return HasSeasonToDate ? Animal.HerdTestInfo.SeasonToDateSomaticCellCountExceeded : "-"; }
+			get { return HasSeasonToDate ? Animal.HerdTestInfo.SeasonToDateSomaticCellCountExceeded : EMPTY_VALUE; }
 		}
 		
 		public string SomaticCellCountLeftTitle
@@ -419,7 +419,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 		{
 			// Daily volume is the AM plus PM volume, e.g. 10.25 + 9.5 gives 19.75 before
 			// one-decimal formatting.
-			get { return HasLastHerdTest ? (Animal.HerdTestInfo.LatestAMVolume + Animal.HerdTestInfo.LatestPMVolume).FormatOneDecimalPlace() : "-"; }
+			get { return HasLastHerdTest ? (Animal.HerdTestInfo.LatestAMVolume + Animal.HerdTestInfo.LatestPMVolume).FormatOneDecimalPlace() : EMPTY_VALUE; }
 		}
 		
 		public bool DailyVolumeIsDerived
@@ -432,7 +432,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 		
 		public string DailyVolumeSeasonToDate
 		{
-			get { return HasSeasonToDate ? Animal.HerdTestInfo.SeasonToDateVolume.FormatNoDecimalPlaces() : "-"; }
+			get { return HasSeasonToDate ? Animal.HerdTestInfo.SeasonToDateVolume.FormatNoDecimalPlaces() : EMPTY_VALUE; }
 		}
 		
 		public bool DailyVolumeSeasonToDateIsDerrived
@@ -460,7 +460,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 		
 		public string MilkSolids
 		{
-			get { return HasLastHerdTest ? Animal.HerdTestInfo.LatestSolidsKg.FormatTwoDecimalPlaces() : "-"; }
+			get { return HasLastHerdTest ? Animal.HerdTestInfo.LatestSolidsKg.FormatTwoDecimalPlaces() : EMPTY_VALUE; }
 		}
 		
 		public bool MilkSolidsIsDerived
@@ -473,7 +473,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 		
 		public string MilkSolidsSeasonToDate
 		{
-			get { return HasSeasonToDate ? Animal.HerdTestInfo.SeasonToDateSolidsKg.FormatNoDecimalPlaces() : "-"; }
+			get { return HasSeasonToDate ? Animal.HerdTestInfo.SeasonToDateSolidsKg.FormatNoDecimalPlaces() : EMPTY_VALUE; }
 		}
 		
 		public bool MilkSolidsSeasonToDateIsDerived
