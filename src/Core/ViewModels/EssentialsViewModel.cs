@@ -341,7 +341,7 @@ namespace DORVIREN.MINDALookup.Core.ViewModels
 			                                });
 			}
 			
-			// Lines four at 306 and 313 are mutually exclusive on HighLightMilkWithHolding. Line
+			// The two line-four rows below are mutually exclusive on HighLightMilkWithHolding. Line
 			// four is therefore added at most once, with a highlight only when milk withholding
 			// text exists.
 			if (!string.IsNullOrEmpty(LastTreatmentLineFour) && ! HighLightMilkWithHolding){
